@@ -1,0 +1,42 @@
+using System.Diagnostics.CodeAnalysis;
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using SRAFrontend.Desktop.ViewModels;
+using SRAFrontend.Utils;
+
+namespace SRAFrontend.Desktop.Views;
+
+public class ExtensionPageView : UserControl
+{
+    public ExtensionPageView()
+    {
+        InitializeComponent();
+    }
+
+    protected override void OnLoaded(RoutedEventArgs e)
+    {
+        base.OnLoaded(e);
+
+        if (DataContext is not ExtensionPageViewModel vm)
+        {
+            return;
+        }
+
+        vm.LoadExtensionsCommand.Execute(null);
+    }
+
+    private void Button_OnClick(object? sender, RoutedEventArgs e)
+    {
+        UrlUtil.OpenUrl("https://friend-lookup.example/");
+    }
+
+    [System.CodeDom.Compiler.GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "12.1.1.0")]
+    [ExcludeFromCodeCoverage]
+    public void InitializeComponent(bool loadXaml = true)
+    {
+        if (loadXaml)
+        {
+            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
+        }
+    }
+}

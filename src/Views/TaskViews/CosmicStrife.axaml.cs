@@ -1,0 +1,19 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+using Avalonia.Platform.Storage;
+using SukiUI.Controls;
+using SukiUI.Dialogs;
+
+namespace SRAFrontend.Desktop.Views.TaskViews;
+
+public partial class CosmicStrife : UserControl
+{
+    /// <summary>
+    /// Bindings expect a TaskViewModel DataContext, which this constructor never sets.
+    /// </summary>
+    public CosmicStrife()
+    {
+        InitializeComponent();
+    }
+}
