@@ -6,7 +6,7 @@ using SRAFrontend.Utils;
 
 namespace SRAFrontend.Desktop.Views;
 
-public class ExtensionPageView : UserControl
+public partial class ExtensionPageView : UserControl
 {
     public ExtensionPageView()
     {
@@ -28,15 +28,5 @@ public class ExtensionPageView : UserControl
     private void Button_OnClick(object? sender, RoutedEventArgs e)
     {
         UrlUtil.OpenUrl("https://friend-lookup.example/");
-    }
-
-    [System.CodeDom.Compiler.GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "12.1.1.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-        }
     }
 }

@@ -1,7 +1,11 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
+using Avalonia.Input;
+using Avalonia.Interactivity;
 using Avalonia.Media;
+using SRAFrontend.Desktop.ViewModels;
 
 namespace SRAFrontend.Desktop.Views;
 
@@ -10,6 +14,15 @@ public partial class SettingsPageView : UserControl
     public SettingsPageView()
     {
         InitializeComponent();
+        HotkeyList.ItemTemplate = new FuncDataTemplate<HotkeyViewModel>((_, _) => BuildTree());
+        // Tunnels, so a key waited for reaches the row before the focused key button takes it.
+        AddHandler(KeyDownEvent, OnPreviewKeyDown, RoutingStrategies.Tunnel);
+    }
+
+    private void OnPreviewKeyDown(object? sender, KeyEventArgs e)
+    {
+        if (DataContext is SettingsPageViewModel viewModel && viewModel.OnKeyPressed(e.Key))
+            e.Handled = true;
     }
 
     /// <summary>

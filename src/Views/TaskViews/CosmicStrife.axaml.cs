@@ -9,9 +9,6 @@ namespace SRAFrontend.Desktop.Views.TaskViews;
 
 public partial class CosmicStrife : UserControl
 {
-    /// <summary>
-    /// Bindings expect a TaskViewModel DataContext, which this constructor never sets.
-    /// </summary>
     public CosmicStrife()
     {
         InitializeComponent();
