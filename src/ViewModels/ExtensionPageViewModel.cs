@@ -101,32 +101,10 @@ public partial class ExtensionCardViewModel(
     public IBrush StatusBackground => new SolidColorBrush(IsRunning ? Colors.SeaGreen : Colors.Gray, 0.15);
 
     [RelayCommand]
-    private async Task Run()
-    {
-        try
-        {
-            await backendService.RunExtensionAsync(Id);
-            IsRunning = true;
-        }
-        catch (Exception e)
-        {
-            toastManager.Queue($"无法运行 {Name}", e.Message);
-        }
-    }
+    private Task Run() => SetRunningAsync(true);
 
     [RelayCommand]
-    private async Task Stop()
-    {
-        try
-        {
-            await backendService.StopExtensionAsync(Id);
-            IsRunning = false;
-        }
-        catch (Exception e)
-        {
-            toastManager.Queue($"无法停止 {Name}", e.Message);
-        }
-    }
+    private Task Stop() => SetRunningAsync(false);
 
     [RelayCommand]
     private async Task Configure()
@@ -135,5 +113,18 @@ public partial class ExtensionCardViewModel(
         dialogManager.Show($"{Name} 配置", dialog,
             new SukiDialogButton("保存", () => _ = dialog.SaveAsync()), new SukiDialogButton("取消"));
         await dialog.LoadAsync();
+    }
+
+    private async Task SetRunningAsync(bool run)
+    {
+        try
+        {
+            await (run ? backendService.RunExtensionAsync(Id) : backendService.StopExtensionAsync(Id));
+            IsRunning = run;
+        }
+        catch (Exception e)
+        {
+            toastManager.Queue(run ? $"无法运行 {Name}" : $"无法停止 {Name}", e.Message);
+        }
     }
 }
