@@ -22,12 +22,9 @@ public class BackendService(HttpClient httpClient)
     /// <summary>
     /// Runs the enabled tasks of each config, or only the named task; answers when the run ends.
     /// </summary>
-    public async Task<TaskRunResult> RunTaskAsync(IEnumerable<Config> configs, string? task,
-        Dictionary<string, string> hotkeys)
-    {
-        var response = await SendAsync(HttpMethod.Post, "task/run", new { configs, task, hotkeys });
-        return (await response.Content.ReadFromJsonAsync<TaskRunResult>(Json))!;
-    }
+    public Task<TaskRunResult> RunTaskAsync(IEnumerable<Config> configs, string? task,
+        Dictionary<string, string> hotkeys) =>
+        SendAsync<TaskRunResult>(HttpMethod.Post, "task/run", new { configs, task, hotkeys });
 
     public Task StopTaskAsync() => SendAsync(HttpMethod.Post, "task/stop");
 
@@ -43,9 +40,11 @@ public class BackendService(HttpClient httpClient)
     public Task SaveExtensionConfigAsync(string id, Dictionary<string, object?> values) =>
         SendAsync(HttpMethod.Put, $"extensions/{Uri.EscapeDataString(id)}/config", values);
 
-    private async Task<T> GetAsync<T>(string path)
+    private Task<T> GetAsync<T>(string path) => SendAsync<T>(HttpMethod.Get, path);
+
+    private async Task<T> SendAsync<T>(HttpMethod method, string path, object? body = null)
     {
-        var response = await SendAsync(HttpMethod.Get, path);
+        var response = await SendAsync(method, path, body);
         return (await response.Content.ReadFromJsonAsync<T>(Json))!;
     }
 

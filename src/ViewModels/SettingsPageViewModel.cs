@@ -19,7 +19,12 @@ public class SettingsPageViewModel(SettingsService settingsService) : PageViewMo
     /// <summary>
     /// Hands a pressed key to the row waiting for one; false when none waits.
     /// </summary>
-    public bool OnKeyPressed(Key key) => Hotkeys.FirstOrDefault(row => row.IsWaitingForKey)?.TakeKey(key) ?? false;
+    public bool OnKeyPressed(Key key)
+    {
+        var waiting = Hotkeys.FirstOrDefault(row => row.IsWaitingForKey);
+        waiting?.TakeKey(key);
+        return waiting is not null;
+    }
 }
 
 public partial class HotkeyViewModel(
@@ -54,12 +59,11 @@ public partial class HotkeyViewModel(
         hotkeys[name] = CurrentKey = defaultKey;
     }
 
-    public bool TakeKey(Key key)
+    public void TakeKey(Key key)
     {
         IsWaitingForKey = false;
         if (key != Key.Escape)
             hotkeys[name] = key.ToString();
         CurrentKey = hotkeys.GetValueOrDefault(name, defaultKey);
-        return true;
     }
 }

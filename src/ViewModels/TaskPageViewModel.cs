@@ -36,11 +36,13 @@ public partial class TaskPageViewModel : PageViewModel
         _backendService = backendService;
         _toastManager = toastManager;
         _dialogManager = dialogManager;
-        configService.CurrentConfigChanged += (_, _) => Refresh(nameof(StartGameConfig), nameof(GamePath),
-            nameof(TrailblazePowerConfig), nameof(TaskListText), nameof(ReceiveRewardsConfig),
-            nameof(CosmicStrifeConfig), nameof(CurrencyWarsModeIndex), nameof(IsCwNormalMode),
-            nameof(CurrencyWarsStrategyIndex), nameof(MissionAccomplishedConfig));
-        configService.CurrentConfigChanged += (_, _) => RefreshLevelIndexes();
+        configService.CurrentConfigChanged += (_, _) =>
+        {
+            Refresh(nameof(StartGameConfig), nameof(GamePath), nameof(TrailblazePowerConfig), nameof(TaskListText),
+                nameof(ReceiveRewardsConfig), nameof(CosmicStrifeConfig), nameof(CurrencyWarsModeIndex),
+                nameof(IsCwNormalMode), nameof(CurrencyWarsStrategyIndex), nameof(MissionAccomplishedConfig));
+            RefreshLevelIndexes();
+        };
     }
 
     public ControlPanelViewModel ControlPanelViewModel { get; }
