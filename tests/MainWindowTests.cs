@@ -1,4 +1,5 @@
 using Avalonia;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using SRAFrontend.Desktop;
@@ -22,11 +23,22 @@ public class MainWindowTests
         window.Close();
         App.SaveAll(services);
 
-        var restarted = TestApp.Services(backend, folder).Get<MainWindow>();
+        services = TestApp.Services(backend, folder);
+        var restarted = services.Get<MainWindow>();
         restarted.Show();
         Dispatcher.UIThread.RunJobs();
 
         Assert.Equal((900, 640), (restarted.Width, restarted.Height));
         Assert.Equal(new PixelPoint(120, 80), restarted.Position);
+
+        restarted.WindowState = WindowState.Minimized;
+        restarted.Close();
+        App.SaveAll(services);
+        var again = TestApp.Services(backend, folder).Get<MainWindow>();
+        again.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        Assert.Equal(WindowState.Normal, again.WindowState);
+        Assert.Equal(new PixelPoint(120, 80), again.Position);
     }
 }

@@ -16,7 +16,7 @@ public partial class MainWindow : SukiWindow
     private readonly SettingsService? _settingsService;
 
     // Avalonia XAML loader requires a public parameterless constructor
-    public MainWindow() { }
+    public MainWindow() => InitializeComponent();
 
     // DI-resolved constructor
     public MainWindow(SettingsService settingsService)
@@ -75,8 +75,12 @@ public partial class MainWindow : SukiWindow
         if (!display.IsRememberWindow)
             return;
 
-        // The state is always saved, but geometry only in Normal or Minimized state, so maximized
-        // closes keep the last normal bounds.
+        // A minimized close saves nothing, so the window never comes back minimized or at its
+        // off-screen minimized position; maximized closes save the state and keep the last normal
+        // bounds.
+        if (WindowState == WindowState.Minimized)
+            return;
+
         display.WindowState = (int)WindowState;
 
         // Only save geometry when in a restorable state
