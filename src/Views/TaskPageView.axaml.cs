@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Interactivity;
 using SRAFrontend.Desktop.ViewModels;
-using TaskPageViewModel = SRAFrontend.Desktop.ViewModels.TaskPageViewModel;
 
 namespace SRAFrontend.Desktop.Views;
 
@@ -19,7 +18,7 @@ public partial class TaskPageView : UserControl
         {
             // GetTopLevel needs the view attached to a window, so this runs on load rather than in
             // the constructor.
-            taskPageViewModel.TopLevelObject = TopLevel.GetTopLevel(this)!;
+            taskPageViewModel.TopLevelObject = TopLevel.GetTopLevel(this);
             taskPageViewModel.GetTpConfigAsync();
         }
     }
