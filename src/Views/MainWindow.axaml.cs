@@ -40,7 +40,7 @@ public partial class MainWindow : SukiWindow
         {
             // An out-of-range stored value falls back to Normal instead of being cast to an
             // undefined state.
-            var state = System.Enum.IsDefined(typeof(WindowState), display.WindowState)
+            var state = Enum.IsDefined(typeof(WindowState), display.WindowState)
                 ? (WindowState)display.WindowState
                 : WindowState.Normal;
 
@@ -66,7 +66,7 @@ public partial class MainWindow : SukiWindow
         (DataContext as MainWindowViewModel)?.InitializeAsync();
     }
 
-    private void OnClosing(object? sender, System.EventArgs e)
+    private void OnClosing(object? sender, EventArgs e)
     {
         if (_settingsService is null)
             return;
